@@ -87,6 +87,7 @@ public class AndroidSafeSceneManager : MonoBehaviour, IARMessageTarget{
     {
         Dictionary<string, string> r = new Dictionary<string, string>();
         r.Add("sceneName","safe");
+        r.Add("outcome","-1");
         AndroidUtils.SetResultMessage(false,r);
         AndroidUtils.QuitApp();
     }
@@ -95,6 +96,7 @@ public class AndroidSafeSceneManager : MonoBehaviour, IARMessageTarget{
     {
         Dictionary<string, string> r = new Dictionary<string, string>();
         r.Add("sceneName","safe");
+        r.Add("outcome","1");
         AndroidUtils.SetResultMessage(true, r);
         AndroidUtils.QuitApp();
     }

@@ -139,7 +139,7 @@ public class GunSceneManager : MonoBehaviour, IARMessageTarget, IProjectileMessa
             PauseARKit();
         }
 
-        SceneManager.LoadScene("intro");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("intro");
 
         Dictionary<string, string> args = new Dictionary<string, string>();
         args.Add("sceneName", "drones");

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ScrollRectSnap;
 using Messenger;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Messenger;
 using ARKitMessages;
-using Messenger_VR;
 
 /// <summary>
 /// Shows the swipe hint animation once a plane is found and flags it while a swipe or drag is in

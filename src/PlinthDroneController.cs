@@ -1,8 +1,6 @@
 using UnityEngine;
-using MiniJSON;
 using UnityEngine.EventSystems;
 using Messenger;
-using Ferr;
 
 /// <summary>
 /// Starts the drone's "active" animation on plane hit and needs an Animator on this object.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON;
 using UnityEngine.EventSystems;
 using Messenger;
 using UnityEngine.SceneManagement;
@@ -222,7 +221,7 @@ public class PlinthSceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget,
     #region IPlinthUIMessageTarget
 
     /// <summary>
-    /// Cancel reports failure with a result but no "outcome" key, then quits.
+    /// Cancel reports failure with a result and outcome "-1", then quits.
     /// </summary>
     public void OnCancelScene()
     {
@@ -236,6 +235,7 @@ public class PlinthSceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget,
         {
             args.Add("result", "hate");
         }
+        args.Add("outcome", "-1");
         AndroidUtils.SetResultMessage(false,args);
         AndroidUtils.QuitApp();
     }
@@ -286,7 +286,7 @@ public class PlinthSceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget,
             args.Add("outcome", "1");
         }
         UnityIOSBridge.SendMessageToIOS(true, args );
-        SceneManager.LoadScene("intro");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("intro");
     }
 
     #endregion //IPlinthUIMessageTarget

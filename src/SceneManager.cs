@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.XR.iOS;
 using Messenger;
-using UnityEngine.Networking;
 using ARKitMessages;
 
 /// <summary>
@@ -145,6 +144,7 @@ public class SceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget, ITime
             GameTimer -= Time.deltaTime;
             if(GameTimer <= 0)
             {
+                SystemMessenger.Send<ITimerManagerMessageTarget>(new BaseEventData(EventSystem.current), (x, y) => x.TimerExpired());
             }
         }
     }

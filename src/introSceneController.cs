@@ -19,11 +19,11 @@ public class introSceneController : MonoBehaviour {
     /// </summary>
     public void OnToonSafeScenePressed()
     {
-        SceneManager.LoadScene("UnityARKitSceneSafeReworked");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("UnityARKitSceneSafeReworked");
     }
     
     public void OnHookScenePressed()
     {
-        SceneManager.LoadScene("Drones");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Drones");
     }
 }

@@ -29,6 +29,7 @@ namespace UnityEngine.XR.iOS
         public bool locked;
         public bool initialized;
         public LayerMask collisionLayerMask;
+        public HitEvent onPlaneHit;
         private Quaternion initialRotation;
         private SafeGameOptions config;
 
@@ -160,6 +161,7 @@ namespace UnityEngine.XR.iOS
         {
             // Locking stops further touch placement until RepositionAR is called.
             locked = true;
+            onPlaneHit.Invoke(m_HitTransform.gameObject, position);
             SystemMessenger.Send<IARMessageTarget>(
                 new BaseEventData(EventSystem.current),
                 (x, y) => {x.OnPlaneHit(position);});
