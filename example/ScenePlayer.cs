@@ -205,7 +205,7 @@ namespace Example
         void Key(KeyCode key)
         {
             EngineHost.HeldKeys.Add(key);
-            EngineHost.Step();
+            EngineHost.Step(); EngineHost.Step(); // held two frames, so a fixed step (0.02 s) sees it
             EngineHost.HeldKeys.Remove(key);
         }
 
