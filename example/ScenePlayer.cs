@@ -176,10 +176,9 @@ namespace Example
             return Enumerable.Range(0, count).Select(i => p + new Vector2(40 * i, 0)).ToArray();
         }
 
-        // Touch i gets finger id i.
         static void SetTouches(TouchPhase phase, params Vector2[] points)
         {
-            EngineHost.Touches = points.Select((p, i) => new Touch { position = p, phase = phase, fingerId = i }).ToArray();
+            EngineHost.Touches = points.Select(p => new Touch { position = p, phase = phase }).ToArray();
         }
 
         void Joypad(Vector2 v)

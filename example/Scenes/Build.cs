@@ -16,6 +16,15 @@ namespace Example
             return go;
         }
 
+        /// <summary>A camera tagged MainCamera.</summary>
+        public static GameObject Cam(string name, Transform parent = null, Vector3 localPosition = default)
+        {
+            var go = Obj(name, parent, localPosition);
+            go.tag = "MainCamera";
+            go.AddComponent<Camera>();
+            return go;
+        }
+
         /// <summary>A tappable object: a sphere collider of the given radius.</summary>
         public static GameObject Solid(string name, Transform parent, Vector3 localPosition, float radius, bool trigger = false)
         {

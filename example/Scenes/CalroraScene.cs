@@ -18,9 +18,7 @@ namespace Example
     {
         public static void Build()
         {
-            var cam = Obj("Main Camera", null, new Vector3(0, 1.5f, 0));
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
+            var cam = Cam("Main Camera", null, new Vector3(0, 1.5f, 0));
             cam.transform.LookAt(new Vector3(0, 0, 3));
             var scanlines = cam.AddComponent<ImageEffectScanlines>();
 
@@ -60,7 +58,6 @@ namespace Example
             arHit.m_HitTransform = container.transform;
             arHit.focusSquare = Obj("FocusSquare", arRoot.transform);
             arHit.deadZones = new RectTransform[0];
-            arHit.onPlaneHit = new HitEvent();
             arHit.onPlaneHit.AddListener(container.AddComponent<lookAtCamera>().OnPlaneHit);
             var gyroRoot = Obj("GyroRoot", null, default, false);
             var anchor = Obj("GyroAnchor", gyroRoot.transform, new Vector3(0, 0, 3));

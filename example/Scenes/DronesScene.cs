@@ -17,9 +17,7 @@ namespace Example
     {
         public static void Build()
         {
-            var cam = Obj("Main Camera", null, new Vector3(0, 1.5f, 0));
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
+            var cam = Cam("Main Camera", null, new Vector3(0, 1.5f, 0));
             cam.transform.LookAt(new Vector3(0, 0, 3));
             var lines = cam.AddComponent<ImageEffectScanlines>();
 

@@ -47,7 +47,6 @@ namespace Example
             var hit = B.Obj("ARHit", ar.transform).AddComponent<CustomARHitComponent>();
             hit.focusSquare = B.Obj("focusSquare", hit.transform);
             hit.deadZones = new RectTransform[0];
-            hit.onPlaneHit = new HitEvent();
 
             var gyro = B.Obj("GyroRoot", null, default, false);
             var anchor = B.Obj("GyroContainerAnchor", gyro.transform, Anchor);
@@ -158,7 +157,6 @@ namespace Example
             var bolt = B.Obj("bolt", s);
             bolt.AddComponent<Animator>();
             var safeLock = bolt.AddComponent<SafeLockController>();
-            lk.unlocked = new UnityEvent();
             lk.unlocked.AddListener(safeLock.DialUnlocked);
 
             var handle = B.Solid("handle", door.transform, new Vector3(0.4f, -0.05f, 0.05f), 0.05f);
@@ -196,10 +194,8 @@ namespace Example
             alarm.wireCutVFX = vfx;
             alarm.wrongWireSnipSound = Clip("wrongSnip");
             alarm.correctWireSnipSound = Clip("correctSnip");
-            alarm.alarmDefused = new UnityEvent();
             alarm.alarmDefused.AddListener(safe.OnAlarmDefused);
             alarm.alarmDefused.AddListener(safeLock.AlarmUnlocked);
-            alarm.wrongWireCut = new UnityEvent();
             alarm.wrongWireCut.AddListener(safe.OnWrongWireCut);
             var wires = new[] { alarm.BlueWireClose, alarm.GreenWireClose, alarm.BrownWireClose, alarm.RedWireClose, alarm.YellowWireClose };
             EasyTouch.On_SimpleTap += g => { if (alarm && System.Array.IndexOf(wires, g.pickedObject) >= 0) alarm.OnCuttableCut(g.pickedObject); };
@@ -215,7 +211,6 @@ namespace Example
                 sc.removedThreshold = 0.03f; // out after 1.5 s
                 sc.UIHint = B.Obj("screwHint" + (i + 1), a, at);
                 sc.VFX = B.Obj("screwVFX" + (i + 1), a, at, false);
-                sc.Unscrewed = new UnityEvent();
                 sc.Unscrewed.AddListener(alarm.OnScrewUnscrewed);
             }
 
@@ -230,7 +225,6 @@ namespace Example
             pu.lightOn = Mat("lightOn");
             pu.lightOff = Mat("lightOff");
             pu.oneOn = pu.threeOn = true;
-            pu.powerOff = new UnityEvent();
             EasyTouch.On_SimpleTap += g => { if (pu) pu.OnTouchableTouched(g.pickedObject); };
 
             // Comedy lever on the side (AR only: safeController hides it in gyro mode) and its hint.
@@ -300,9 +294,7 @@ namespace Example
 
         static GameObject Cam(string name, Transform parent)
         {
-            var go = B.Obj(name, parent);
-            go.tag = "MainCamera";
-            go.AddComponent<Camera>();
+            var go = B.Cam(name, parent);
             go.AddComponent<ViewportRatioFitter>();
             return go;
         }
@@ -369,8 +361,6 @@ namespace Example
             tt.fadeOut = fadeOut;
             tt.timeVisible = 3;
             tt.appearDelay = 0.5f;
-            tt.finishedShowing = new UnityEvent();
-            tt.fadedOut = new UnityEvent();
             return go;
         }
 
@@ -381,8 +371,6 @@ namespace Example
             tt.fadeOut = true;
             tt.timeVisible = 4;
             tt.appearDelay = 0.5f;
-            tt.finishedShowing = new UnityEvent();
-            tt.fadedOut = new UnityEvent();
             return go;
         }
 

@@ -421,12 +421,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines)
-                if (ReferenceEquals(co.owner, owner) && (routine == null || ReferenceEquals(co.routine, routine))) co.finished = true;
-        }
-
         // Runs the coroutine to its next yield.
         static void Advance(Coroutine co)
         {

@@ -93,15 +93,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
-    public struct Vector4
-    {
-        public float x, y, z, w;
-
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
-    }
-
     public struct Quaternion
     {
         public float x, y, z, w;
@@ -230,7 +221,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
 
         public static float Round(float f) { return (float)Math.Round(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
@@ -289,34 +279,11 @@ namespace UnityEngine
 
     public struct Matrix4x4
     {
-        public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
+        public float m00, m11, m22, m33, m03, m13, m23;
 
-        static Matrix4x4 FromColumns(Vector3 c0, Vector3 c1, Vector3 c2, Vector3 c3)
+        public static Matrix4x4 Translate(Vector3 v)
         {
-            return new Matrix4x4
-            {
-                m00 = c0.x, m10 = c0.y, m20 = c0.z, m01 = c1.x, m11 = c1.y, m21 = c1.z,
-                m02 = c2.x, m12 = c2.y, m22 = c2.z, m03 = c3.x, m13 = c3.y, m23 = c3.z, m33 = 1,
-            };
-        }
-
-        public static Matrix4x4 identity { get { return FromColumns(Vector3.right, Vector3.up, Vector3.forward, Vector3.zero); } }
-        public static Matrix4x4 Translate(Vector3 v) { return FromColumns(Vector3.right, Vector3.up, Vector3.forward, v); }
-
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            return FromColumns(q * Vector3.right * s.x, q * Vector3.up * s.y, q * Vector3.forward * s.z, pos);
-        }
-
-        public Vector4 GetColumn(int index)
-        {
-            switch (index)
-            {
-                case 0: return new Vector4(m00, m10, m20, m30);
-                case 1: return new Vector4(m01, m11, m21, m31);
-                case 2: return new Vector4(m02, m12, m22, m32);
-                default: return new Vector4(m03, m13, m23, m33);
-            }
+            return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1, m03 = v.x, m13 = v.y, m23 = v.z };
         }
     }
 

@@ -193,9 +193,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.finished = true; }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
     }
 
     public class YieldInstruction { }

@@ -46,8 +46,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1f;
-        public bool isKinematic;
     }
 
     public class Collision
@@ -101,7 +99,6 @@ namespace UnityEngine
         {
             foreach (var rb in EngineHost.Scene<Rigidbody>())
             {
-                if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f * dt, 0);
                 rb.velocity *= Mathf.Clamp01(1 - rb.drag * dt);
                 rb.transform.position += rb.velocity * dt;

@@ -34,8 +34,6 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
