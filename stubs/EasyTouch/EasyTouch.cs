@@ -1,7 +1,7 @@
 // Stand-in for the EasyTouch package (HedgehogTeam.EasyTouch): written from what src/ calls; not the package's code.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 namespace HedgehogTeam.EasyTouch
 {
@@ -16,7 +16,7 @@ namespace HedgehogTeam.EasyTouch
         public GameObject pickedObject;
 
         public bool IsOverUIElement() { return GetCurrentFirstPickedUIElement() != null; }
-        public GameObject GetCurrentFirstPickedUIElement() { return EasyTouch.PickUI(position); }
+        public GameObject GetCurrentFirstPickedUIElement() { return EventSystem.UIAt(position); }
         public GameObject GetCurrentPickedObject() { return EasyTouch.Pick(position); }
     }
 
@@ -37,28 +37,6 @@ namespace HedgehogTeam.EasyTouch
             RaycastHit hit;
             if (cam != null && Physics.Raycast(cam.ScreenPointToRay(point), out hit)) return hit.collider.gameObject;
             return null;
-        }
-
-        // The topmost (last made) shown Image or Button whose screen rect holds the point.
-        internal static GameObject PickUI(Vector2 point)
-        {
-            GameObject found = null;
-            foreach (var rt in EngineHost.Scene<RectTransform>())
-                if (rt.screenRect.Contains(point) && (Shown(rt.GetComponent<Image>()) || Shown(rt.GetComponent<Button>())) && CanvasShown(rt))
-                    found = rt.gameObject;
-            return found;
-        }
-
-        static bool Shown(Behaviour b) { return b != null && b.enabled; }
-
-        static bool CanvasShown(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                var canvas = t.GetComponent<Canvas>();
-                if (canvas != null && !canvas.enabled) return false;
-            }
-            return true;
         }
 
         static Gesture Make(Vector2 start, Vector2 position, Vector2 delta, int touchCount)

@@ -84,14 +84,18 @@ namespace UnityEngine.EventSystems
         void OnEnable() { last = this; }
         void OnDisable() { if (ReferenceEquals(last, this)) last = null; }
 
-        // Touch 0 lies on a shown Image or Button whose RectTransform's screen rect holds it.
         public bool IsPointerOverGameObject()
         {
-            if (Input.touchCount == 0) return false;
-            Vector2 p = Input.GetTouch(0).position;
+            return Input.touchCount > 0 && UIAt(Input.GetTouch(0).position) != null;
+        }
+
+        // The topmost (last made) shown Image or Button whose RectTransform's screen rect holds the point.
+        internal static GameObject UIAt(Vector2 point)
+        {
+            GameObject found = null;
             foreach (var rt in EngineHost.Scene<RectTransform>())
-                if (rt.screenRect.Contains(p) && Shown(rt)) return true;
-            return false;
+                if (rt.screenRect.Contains(point) && Shown(rt)) found = rt.gameObject;
+            return found;
         }
 
         static bool Shown(RectTransform rt)
