@@ -33,6 +33,7 @@ namespace Tests
             Do("plane -1", "look 0 -1 2", "wait 0.1");
             Assert.False(Obj("scanningLabel").activeSelf);
             Assert.True(Obj("instructionLabel").activeSelf);
+            Assert.Equal(new Vector3(1000, 1000, 1000), Obj("ObjectContainer").transform.position); // parked out of view
             Do("touch 540 900");
             Assert.Equal(-1, Obj("ObjectContainer").transform.position.y, 3);
             Assert.True(Bool("safe", "found"));
@@ -43,7 +44,9 @@ namespace Tests
         public void SkipSwitchesToGyroAndPutsTheSafeOnTheAnchor()
         {
             Start("UnityARKitSceneSafeReworked", "safe-ar");
-            Do("wait 10.1", "press Skip");
+            Do("wait 10.1");
+            Assert.Equal(new Vector3(1000, 1000, 1000), Obj("ObjectContainer").transform.position);
+            Do("press Skip");
             Assert.Equal(Obj("GyroContainerAnchor").transform.position, Obj("ObjectContainer").transform.position);
             Assert.True(Obj("loadingUI").activeSelf);
             Assert.False(Obj("joypad").activeSelf);

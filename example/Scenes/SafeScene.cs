@@ -7,7 +7,7 @@
 //   UI: Cancel, Skip, Walk (gyro), scanningLabel, instructionLabel, instructionLabel2, devicesActive, joypad,
 //     loadingUI, lockPanel, knobHelp, panelHelp, wireHelp, finalHelp, LivesUI, life1..life5, GameOverUI, gameOverText
 //   cameras: ARCamera, GyroCamera (safe); Main Camera, camPos0..camPos7 (AndroidSafe)
-//   also: ring and its numbers "0".."N-1", leverArm, leverHint, screwHint1..4, ARHit, focusSquare
+//   also: ring and its numbers "0".."N-1", leverArm, leverHint, screwHint1..4, focusSquare
 // The dial: `turn knob -72` brings the next higher number to the pin (left), `turn knob 72` the next lower
 // (right), with 10 numbers (the knob turns half the finger's angle).
 using HedgehogTeam.EasyTouch;
@@ -44,9 +44,6 @@ namespace Example
             var ar = B.Obj("ARRoot", null, default, false);
             var arCam = Cam("ARCamera", ar.transform);
             var scan = arCam.AddComponent<ImageEffectScanlines>();
-            var hit = B.Obj("ARHit", ar.transform).AddComponent<CustomARHitComponent>();
-            hit.focusSquare = B.Obj("focusSquare", hit.transform);
-            hit.deadZones = new RectTransform[0];
 
             var gyro = B.Obj("GyroRoot", null, default, false);
             var anchor = B.Obj("GyroContainerAnchor", gyro.transform, Anchor);
@@ -60,7 +57,11 @@ namespace Example
             walker.walkButtonComponent = walker.walkButton.GetComponent<Button>();
 
             var p = Safe();
+            // It sits on the container it places, which it parks out of view until a touch meets a plane.
+            var hit = p.container.AddComponent<CustomARHitComponent>();
             hit.m_HitTransform = p.container.transform;
+            hit.focusSquare = B.Obj("focusSquare", ar.transform);
+            hit.deadZones = new RectTransform[0];
             p.handle.GetComponent<QuickSwipe>().onSwipeAction.AddListener(p.safe.OnHandleOpen);
 
             var sm = manager.AddComponent<SceneManager>();
