@@ -43,6 +43,8 @@ namespace Example
             EngineHost.Logged += player.OnLogged;
             EngineHost.SceneLoaded += player.OnSceneLoaded;
             player.Guard(() => EngineHost.LoadScene(scene));
+            // The phone shows the scene from its first frame, after the scene's Start calls have run.
+            player.Guard(EngineHost.Step);
             player.CheckQuit();
             return player;
         }
