@@ -5,6 +5,7 @@ using System.Linq;
 using HedgehogTeam.EasyTouch;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.XR.iOS;
 
@@ -76,7 +77,8 @@ namespace Example
                 case "turn": Turn(ScreenPoint(Named(a, 1)), F(a[a.Length - 1])); break;
                 case "twist": Twist(ScreenPoint(Named(a, 1)), F(a[a.Length - 1])); break;
                 case "joypad": Joypad(new Vector2(F(a[1]), F(a[2]))); break;
-                case "press": Press(Named(a, 0)); break;
+                case "press": Press(Named(a, Math.Min(1, Numbers(a))), Numbers(a) > 0 ? F(a[a.Length - 1]) : 0); break;
+                case "set": Set(Named(a, 1), F(a[a.Length - 1])); break;
                 case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
                 case "pause": EngineHost.Pause(); PrintResult("paused: "); break;
                 case "show": Show(Named(a, 0)); break;
@@ -195,12 +197,40 @@ namespace Example
             EngineHost.Step();
         }
 
-        void Press(GameObject go)
+        // The finger goes down on the button, stays `hold` seconds and lifts, which clicks it.
+        void Press(GameObject go, float hold)
         {
             var button = go.GetComponent<Button>();
             if (button == null) Print(go.name + " is not a button");
             else if (!go.activeInHierarchy) Print(go.name + " is not shown");
-            else { button.onClick.Invoke(); EngineHost.Step(); }
+            else
+            {
+                Pointer(go, EventTriggerType.PointerDown);
+                if (hold > 0) EngineHost.Run(hold);
+                Pointer(go, EventTriggerType.PointerUp);
+                button.onClick.Invoke();
+                EngineHost.Step();
+            }
+        }
+
+        // Runs the entries of the object's EventTrigger for the event, if it has one.
+        static void Pointer(GameObject go, EventTriggerType id)
+        {
+            var trigger = go.GetComponent<EventTrigger>();
+            if (trigger == null) return;
+            foreach (var entry in trigger.triggers)
+                if (entry.eventID == id) entry.callback.Invoke(new BaseEventData(EventSystem.current));
+        }
+
+        // A slider dragged to the value, or a toggle turned on (non-zero) or off.
+        void Set(GameObject go, float value)
+        {
+            var slider = go.GetComponent<Slider>();
+            var toggle = go.GetComponent<Toggle>();
+            if (slider == null && toggle == null) { Print(go.name + " is neither a slider nor a toggle"); return; }
+            if (slider != null) slider.value = value;
+            else toggle.isOn = value != 0;
+            EngineHost.Step();
         }
 
         void Key(KeyCode key)

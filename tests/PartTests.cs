@@ -41,10 +41,26 @@ namespace Tests
             Rect r = cam.GetComponent<Camera>().rect;
             Assert.Equal(new[] { 0.09f, 0, 0.82f, 1 }, new[] { r.x, r.y, r.width, r.height }, new Near());
             float far = Obj("SafeUI").GetComponent<CanvasGroup>().alpha;
-            Do("press Walk", "wait 1");
+            Do("press Walk 1");
             Assert.InRange(cam.transform.position.z, 0.5f, 0.7f);
             Assert.Equal(0, cam.transform.position.y, 3);
             Assert.True(Obj("SafeUI").GetComponent<CanvasGroup>().alpha > far);
+            float z = cam.transform.position.z;
+            Do("wait 1");
+            Assert.Equal(z, cam.transform.position.z, 3);
+        }
+
+        [Fact]
+        public void DronesSliderTurnsThePlacedContentAndUnlockingPlacesItAgain()
+        {
+            Start("Drones", "drones");
+            var container = Obj("Container").transform;
+            Do("plane 0", "wait 2", "set rotationSlider 45");
+            Assert.Equal(45, container.eulerAngles.y, 1);
+            Do("look 1 0 4", "wait 0.1");
+            Assert.Equal(0, Vector3.Distance(new Vector3(0, 0, 3), container.position), 3);
+            Do("set lockToggle 0", "wait 0.1");
+            Assert.Equal(0, Vector3.Distance(new Vector3(1, 0, 4), container.position), 3);
         }
 
         [Fact]

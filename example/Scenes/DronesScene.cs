@@ -1,9 +1,9 @@
 // The "Drones" scene: GunSceneManager and the net gun. The camera, held 1.5 m up, looks down at
 // (0, 0, 3), so a plane at height 0 is found under the screen centre and the hole and the parcel
 // are placed there; a swipe fires the net along the camera's view, which reaches the parcel.
-// Names for actions: Cancel, Skip, parcel, Hole, Launcher (on the camera), ARPlacer, FocusSquare,
-// GunSceneManager, ScanningLabel, Instruction1, Instruction2, SuccessLabel, SwipeHint, Indicators;
-// a fired net is "Net(Clone)".
+// Names for actions: Cancel, Skip, rotationSlider, lockToggle, parcel, Hole, Container, Launcher (on the
+// camera), FocusSquare, GunSceneManager, ScanningLabel, Instruction1, Instruction2, SuccessLabel, SwipeHint,
+// Indicators; a fired net is "Net(Clone)".
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -55,12 +55,12 @@ namespace Example
             parcel.tag = "parcel";
             parcel.AddComponent<Renderer>();
 
-            var placer = Obj("ARPlacer");
-            placer.AddComponent<AudioSource>();
-            placer.AddComponent<AnalyticsTracker>().eventName = "PlaneFoundTime";
-            var position = placer.AddComponent<NoTouchARKitPositionComponent>();
+            // It sits on the container it places, so the slider turns what shows.
+            container.AddComponent<AudioSource>();
+            container.AddComponent<AnalyticsTracker>().eventName = "PlaneFoundTime";
+            var position = container.AddComponent<NoTouchARKitPositionComponent>();
             position.m_HitTransform = container.transform;
-            position.focusSquare = Obj("FocusSquare", placer.transform);
+            position.focusSquare = Obj("FocusSquare", container.transform);
             position.foundClip = new AudioClip { name = "planeFound" };
 
             var ui = Obj("ScreenUI");
@@ -77,6 +77,8 @@ namespace Example
             gun.skipButton = skip;
             skip.AddComponent<Button>().onClick.AddListener(gun.OnSkip);
             Obj("Cancel", ui.transform).AddComponent<Button>().onClick.AddListener(gun.OnCancelScene);
+            Obj("rotationSlider", ui.transform).AddComponent<Slider>().onValueChanged.AddListener(position.OnSliderChanged);
+            Obj("lockToggle", ui.transform).AddComponent<Toggle>().onValueChanged.AddListener(position.OnLockToggled);
 
             var labels = ui.AddComponent<GunScreenUIController>();
             labels.scanningLabel = Obj("ScanningLabel", ui.transform).AddComponent<TextMeshProUGUI>();

@@ -53,8 +53,14 @@ namespace Example
             mover.positions = new[] { B.Obj("camStart", gyro.transform, new Vector3(0, 0.6f, -2.5f)), B.Obj("camEnd", gyro.transform) };
             var walker = gyroCam.AddComponent<MovementController>();
             walker.speed = 0.01f;
-            walker.walkButton = UiButton("Walk", gyro.transform, walker.startWalking);
-            walker.walkButtonComponent = walker.walkButton.GetComponent<Button>();
+            // The Walk button walks while it is held: pointer down starts, release stops.
+            walker.walkButton = B.Obj("Walk", gyro.transform);
+            walker.walkButtonComponent = walker.walkButton.AddComponent<Button>();
+            var down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+            down.callback.AddListener(e => walker.startWalking());
+            var up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+            up.callback.AddListener(e => walker.stopWalking());
+            walker.walkButton.AddComponent<EventTrigger>().triggers.AddRange(new[] { down, up });
 
             var p = Safe();
             // It sits on the container it places, which it parks out of view until a touch meets a plane.

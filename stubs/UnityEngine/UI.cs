@@ -59,6 +59,32 @@ namespace UnityEngine.UI
     {
         public UnityEvent onClick = new UnityEvent();
     }
+
+    // Setting a new value runs the change event, as the player's drag does.
+    public class Slider : MonoBehaviour
+    {
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        float current;
+
+        public float value
+        {
+            get { return current; }
+            set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    // On at first; setting a new state runs the change event, as the player's tap does.
+    public class Toggle : MonoBehaviour
+    {
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        bool on = true;
+
+        public bool isOn
+        {
+            get { return on; }
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+        }
+    }
 }
 
 namespace UnityEngine.EventSystems
@@ -110,6 +136,22 @@ namespace UnityEngine.EventSystems
             }
             return true;
         }
+    }
+
+    public enum EventTriggerType { PointerDown, PointerUp }
+
+    // The callbacks its object runs for pointer events; the host runs the entries of the event that happens.
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
     }
 
     public static class ExecuteEvents
