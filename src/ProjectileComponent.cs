@@ -77,7 +77,7 @@ public class ProjectileComponent : MonoBehaviour
                     x.OnParcelHit());
                 
                 C.gameObject.transform.localPosition = new Vector3(0, 0.35f, 0);
-                C.transform.transform.localRotation = new Quaternion();
+                C.transform.transform.localRotation = Quaternion.identity;
                 Debug.Log("PROJCOMP: STAGE 003");
                 C.gameObject.GetComponent<Collider>().enabled = false;
                 closedNet.SetActive(true);

@@ -421,8 +421,9 @@ public class SceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget, ITime
 
     void LivesOver()
     {
-        // Once SafeUnlocked has arrived, running out of lives no longer ends the game.
-        if (!unlocked)
+        // Once SafeUnlocked has arrived, running out of lives no longer ends the game, and a game
+        // already over is not ended again.
+        if (!unlocked && !gameOver)
         {
             gameOver = true;
             StartCoroutine(GameOver());

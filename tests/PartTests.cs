@@ -68,12 +68,25 @@ namespace Tests
         {
             Safe();
             var text = Obj("instructionLabel2").GetComponent<TMP_Text>();
+            var typed = text.GetComponent<TMPro.Examples.TeleType>();
+            int shown = 0, gone = 0;
+            typed.finishedShowing.AddListener(() => shown++);
+            typed.fadedOut.AddListener(() => gone++);
             Do("wait 1");
             Assert.InRange(text.maxVisibleCharacters, 1, text.text.Length - 1);
             Do("wait 1.5");
             Assert.Equal(text.text.Length, text.maxVisibleCharacters);
             Do("wait 4");
             Assert.Equal(0, text.maxVisibleCharacters);
+            Assert.Equal((1, 1), (shown, gone)); // one reveal on the first activation
+
+            // The help text (TeleTypeNew) fades a character at a time from the full text, once.
+            var help = Obj("knobHelp").GetComponent<TMP_Text>();
+            int faded = 0;
+            help.GetComponent<TMPro.Examples.TeleTypeNew>().fadedOut.AddListener(() => faded++);
+            Assert.InRange(help.maxVisibleCharacters, 1, help.text.Length - 1);
+            Do("wait 1");
+            Assert.Equal((0, 1), (help.maxVisibleCharacters, faded));
         }
 
         [Fact]

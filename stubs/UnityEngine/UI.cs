@@ -115,6 +115,13 @@ namespace UnityEngine.EventSystems
             return Input.touchCount > 0 && UIAt(Input.GetTouch(0).position) != null;
         }
 
+        // The finger whose fingerId is pointerId.
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            foreach (var t in Input.touches) if (t.fingerId == pointerId) return UIAt(t.position) != null;
+            return false;
+        }
+
         // The topmost (last made) shown Image or Button whose RectTransform's screen rect holds the point.
         internal static GameObject UIAt(Vector2 point)
         {

@@ -13,6 +13,10 @@ namespace TMPro.Examples
         public UnityEvent finishedShowing;
         public UnityEvent fadedOut;
 
+        // Unity runs the Start coroutine itself on the first activation; OnEnable restarts it only
+        // on later ones.
+        private bool started;
+
         void Awake()
         {
             m_textMeshPro = GetComponent<TMP_Text>();
@@ -21,6 +25,7 @@ namespace TMPro.Examples
 
         System.Collections.IEnumerator Start()
         {
+            started = true;
             m_textMeshPro.ForceMeshUpdate();  // Generate the mesh and populate the text info.
 
             int totalVisibleCharacters = m_textMeshPro.textInfo.characterCount; // Get # of characters in text object
@@ -81,7 +86,7 @@ namespace TMPro.Examples
 
         private void OnEnable()
         {
-            StartCoroutine(Start());
+            if (started) StartCoroutine(Start());
         }
     }
 }

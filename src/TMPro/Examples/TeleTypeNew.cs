@@ -93,9 +93,11 @@ namespace TMPro.Examples
                 }
             }
 
-            if(showed && delay >= timeVisible)
+            // Armed once: the fade counts down from the full text.
+            if(showed && !fading && !faded && delay >= timeVisible)
             {
                 m_textMeshPro.maxVisibleCharacters = totalVisibleCharacters;
+                counter = totalVisibleCharacters;
                 fading = true;
                 charCooldown = 0;
             }

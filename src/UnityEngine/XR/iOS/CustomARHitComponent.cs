@@ -114,7 +114,7 @@ namespace UnityEngine.XR.iOS
                 }
                 // Placement is skipped while locked, when there is no target transform, or when
                 // the touch is over UI.
-                if (Input.touchCount > 0 && m_HitTransform != null && !locked && !EventSystem.current.IsPointerOverGameObject())
+                if (Input.touchCount > 0 && m_HitTransform != null && !locked && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                 {
                     var touch = Input.GetTouch(0);
                     if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved)
