@@ -206,8 +206,8 @@ public class KnobController : MonoBehaviour, INumberMessageTarget, ILockMessageT
             {
                 Vector3 currentRotation = transform.localRotation.eulerAngles;
                 float newRotation = Mathf.Clamp(g.twistAngle, -10f, 10f);
-                // The dial turns by half the twist angle, at most 10 degrees an event, the same ratio as
-                // swiping.
+                // The dial turns by half the twist angle, clamped to 10 degrees an event, the same
+                // ratio as swiping.
                 currentRotation.z = currentRotation.z - (newRotation / 2);
                 transform.localRotation = Quaternion.Euler(currentRotation);
             }
