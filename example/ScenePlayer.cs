@@ -270,7 +270,7 @@ namespace Example
             var group = go.GetComponent<CanvasGroup>();
             if (group != null) parts.Add("alpha " + R(group.alpha));
             var scanlines = go.GetComponent<ImageEffectScanlines>();
-            if (scanlines != null) parts.Add("scanlines " + R(scanlines.f) + (scanlines.enabled ? "" : " (off)"));
+            if (scanlines != null) parts.Add("scanlines " + R(scanlines.scanLinesStrength) + (scanlines.enabled ? "" : " (off)"));
             var camera = go.GetComponent<Camera>();
             if (camera != null) parts.Add("viewport (" + R(camera.rect.x) + ", " + R(camera.rect.y) + ", " + R(camera.rect.width) + ", " + R(camera.rect.height) + ")");
             Print(string.Join(" ", parts));

@@ -133,7 +133,7 @@ public class PlinthSceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget,
         scanning = true;
         instructions.text = "SCANNING";
         // The starting scanline strength is captured so the later fade scales down from it.
-        initialScanLinesStrenght = imageEffect.f;
+        initialScanLinesStrenght = imageEffect.scanLinesStrength;
     }
 
     void InitializeGyro()
@@ -156,11 +156,11 @@ public class PlinthSceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget,
     {
         if (fadingOutLines)
         {
-            // Linear fade over linesFadeOutTime: at 0.5 s of 2 s, f is 75% of its start. The
-            // effect is then disabled.
+            // Linear fade over linesFadeOutTime: at 0.5 s of 2 s, the strength is 75% of its start.
+            // The effect is then disabled.
             if (lerpTime / linesFadeOutTime < 1f)
             {
-                imageEffect.f = initialScanLinesStrenght * (1 - (lerpTime / linesFadeOutTime));
+                imageEffect.scanLinesStrength = initialScanLinesStrenght * (1 - (lerpTime / linesFadeOutTime));
                 lerpTime += Time.deltaTime;
             }
             else

@@ -163,7 +163,7 @@ public class SceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget, ITime
         instructions.text = "SCANNING";
 
         // The starting strength is kept so LateUpdate can fade it linearly to zero.
-        initialScanLinesStrenght = imageEffect.f;
+        initialScanLinesStrenght = imageEffect.scanLinesStrength;
     }
 
     private void InitializeGyro()
@@ -192,7 +192,7 @@ public class SceneManager : MonoBehaviour, ARKitMessages.IARMessageTarget, ITime
             // 0.75 after 0.5 s. Once the ratio reaches 1, the effect is switched off.
             if (lerpTime / linesFadeOutTime < 1)
             {
-                imageEffect.f = initialScanLinesStrenght * (1.0f - (lerpTime / linesFadeOutTime));
+                imageEffect.scanLinesStrength = initialScanLinesStrenght * (1.0f - (lerpTime / linesFadeOutTime));
                 lerpTime += Time.deltaTime;
             }
             else

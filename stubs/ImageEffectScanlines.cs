@@ -4,10 +4,4 @@ using UnityEngine;
 public class ImageEffectScanlines : MonoBehaviour
 {
     public float scanLinesStrength = 1f;
-
-    public float f
-    {
-        get { return scanLinesStrength; }
-        set { scanLinesStrength = value; }
-    }
 }
