@@ -127,7 +127,7 @@ public class AndroidUtils : MonoBehaviour
         SceneOptions sceneType = JsonUtility.FromJson<SceneOptions>(extraResult);
 
         // The message has to be on the intent before setResult hands that intent back.
-        AndroidUtils.SetIntentExtra("message", $"Launched and exited {sceneType.sceneType.ToString()} experience.");
+        AndroidUtils.SetIntentExtra("message", $"Launched and exited {sceneType.sceneType} experience.");
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");

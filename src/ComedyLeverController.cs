@@ -48,8 +48,6 @@ public class ComedyLeverController : MonoBehaviour
     public void OnSwipeEnd(Gesture g)
     {
         Debug.Log("swipe end");
-        Vector3 newRot = lever.transform.localEulerAngles;
-        newRot.z = initialRotation.z;
         // Springs back to the stored starting rotation over 0.5 seconds.
         lever.transform.DOLocalRotate(initialRotation, .5f);
     }

@@ -56,7 +56,7 @@ public class GunSceneManager : MonoBehaviour, IARMessageTarget, IProjectileMessa
     // Update is called once per frame
     void Update()
     {
-        time = time += Time.deltaTime;
+        time += Time.deltaTime;
         // The skip button appears only after 10 seconds without a plane. It is re-evaluated every
         // frame, so it hides again once a plane is found.
         if(time > 10 && !planeFound)

@@ -21,7 +21,7 @@ public class KnobNumbersController : MonoBehaviour
 
         for (int i = 0; i < NumberofCyphers; i++)
         {
-            GameObject g = (GameObject)Instantiate(numberPrefab);
+            GameObject g = Instantiate(numberPrefab);
             g.transform.SetParent(gameObject.transform);
             g.transform.localPosition = new Vector3();
 

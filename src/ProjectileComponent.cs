@@ -77,7 +77,7 @@ public class ProjectileComponent : MonoBehaviour
                     x.OnParcelHit());
                 
                 C.gameObject.transform.localPosition = new Vector3(0, 0.35f, 0);
-                C.transform.transform.localRotation = Quaternion.identity;
+                C.transform.localRotation = Quaternion.identity;
                 Debug.Log("PROJCOMP: STAGE 003");
                 C.gameObject.GetComponent<Collider>().enabled = false;
                 closedNet.SetActive(true);
@@ -88,7 +88,7 @@ public class ProjectileComponent : MonoBehaviour
                 Debug.Log("PROJCOMP: STAGE 004");
                 // The field is replaced by the spawned instance. This runs once, because of
                 // hitSomething.
-                VFX = (GameObject) Instantiate(VFX);
+                VFX = Instantiate(VFX);
                 VFX.transform.position = transform.position;
                 GameObject pickup = (GameObject) Instantiate(Resources.Load("Prefabs/pickUp"));
                 pickup.transform.position = this.transform.position;

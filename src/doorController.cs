@@ -39,7 +39,6 @@ public class doorController : MonoBehaviour, IHandleMessageTarget
                 // The angle counts the degrees turned so far. The finish can overshoot
                 // openingAngle by up to one frame's step.
                 angle = angle + openingStep;
-                Vector3 previousRotation = transform.localRotation.eulerAngles;
                 transform.Rotate(new Vector3(0, -openingStep, 0));
 
                 if (angle >= openingAngle)
