@@ -123,11 +123,11 @@ public class AndroidUtils : MonoBehaviour
 
     private static void SetIntentResult()
     {
-        string extraResult = AndroidUtils.ParseIntentExtra("config");
-        SceneOptions sceneType = JsonUtility.FromJson<SceneOptions>(extraResult);
+        string config = AndroidUtils.ParseIntentExtra("config");
+        SceneOptions options = JsonUtility.FromJson<SceneOptions>(config);
 
         // The message has to be on the intent before setResult hands that intent back.
-        AndroidUtils.SetIntentExtra("message", $"Launched and exited {sceneType.sceneType} experience.");
+        AndroidUtils.SetIntentExtra("message", $"Launched and exited {options.sceneType} experience.");
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");

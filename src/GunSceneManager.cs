@@ -181,8 +181,8 @@ public class GunSceneManager : MonoBehaviour, IARMessageTarget, IProjectileMessa
     {
         // Fires every tracker on this object whose eventName matches. If none match, nothing is
         // sent.
-        AnalyticsTracker[] analyticsTables = GetComponents<AnalyticsTracker>();
-        foreach (AnalyticsTracker at in analyticsTables)
+        AnalyticsTracker[] analyticsTrackers = GetComponents<AnalyticsTracker>();
+        foreach (AnalyticsTracker at in analyticsTrackers)
         {
             if (at.eventName == eventName)
             {

@@ -88,11 +88,11 @@ public class KnobController : MonoBehaviour, INumberMessageTarget, ILockMessageT
             SystemMessenger.Send<IKnobMessageTarget>(new BaseEventData(EventSystem.current), (x, y) => x.Rotating());
             swiping = true;
             // This is the knob's center in screen space. Swipe angles are measured around it.
-            Vector3 viewportCoords = Camera.main.WorldToScreenPoint(transform.position);
-            swipeCenterPosition = viewportCoords;
+            Vector3 screenCoords = Camera.main.WorldToScreenPoint(transform.position);
+            swipeCenterPosition = screenCoords;
             // The finger's offset from the center becomes the reference vector for the first angle
             // step.
-            swipeStartPosition = g.position - new Vector2(viewportCoords.x, viewportCoords.y);
+            swipeStartPosition = g.position - new Vector2(screenCoords.x, screenCoords.y);
         }
     }
 
@@ -122,9 +122,9 @@ public class KnobController : MonoBehaviour, INumberMessageTarget, ILockMessageT
             else if (!swiping || (g.GetCurrentPickedObject() != gameObject))
             {
                 swiping = true;
-                Vector3 viewportCoords = Camera.main.WorldToScreenPoint(transform.position);
-                swipeCenterPosition = viewportCoords;
-                swipeStartPosition = g.position - new Vector2(viewportCoords.x, viewportCoords.y);
+                Vector3 screenCoords = Camera.main.WorldToScreenPoint(transform.position);
+                swipeCenterPosition = screenCoords;
+                swipeStartPosition = g.position - new Vector2(screenCoords.x, screenCoords.y);
             }
 
         }

@@ -56,14 +56,14 @@ public class ProjectileComponent : MonoBehaviour
                 // The parcel is reparented first so the renderer and collider loops below also
                 // cover it.
                 C.gameObject.transform.SetParent(this.transform);
-                Renderer[] qrs = transform.GetComponentsInChildren<Renderer>();
-                foreach (Renderer qr in qrs)
+                Renderer[] renderers = transform.GetComponentsInChildren<Renderer>();
+                foreach (Renderer r in renderers)
                 {
                     // Renderers on layer 11 stay visible. GetComponentsInChildren skips inactive
                     // objects, so closedNet, activated afterwards, keeps its renderers.
-                    if (qr.gameObject.layer != 11)
+                    if (r.gameObject.layer != 11)
                     {
-                        qr.enabled = false;
+                        r.enabled = false;
                     }
                 }
                 Debug.Log("PROJCOMP: STAGE 002");

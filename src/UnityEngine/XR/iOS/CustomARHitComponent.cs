@@ -122,10 +122,10 @@ namespace UnityEngine.XR.iOS
                         if (TouchIsValid(touch.position))
                         {
 
-                            var screenPosition = Camera.main.ScreenToViewportPoint(touch.position);
+                            var viewportPosition = Camera.main.ScreenToViewportPoint(touch.position);
                             ARPoint touchPoint = new ARPoint {
-                                x = screenPosition.x,
-                                y = screenPosition.y
+                                x = viewportPosition.x,
+                                y = viewportPosition.y
                             };
 
                             ARHitTestResultType[] xresultTypes = {

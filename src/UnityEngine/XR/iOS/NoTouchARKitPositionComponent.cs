@@ -56,8 +56,8 @@ namespace UnityEngine.XR.iOS
 				// The screen centre is converted to viewport coordinates (0 to 1) before being
 				// passed to the ARKit hit test.
 				Vector2 point = new Vector3(Screen.width / 2, Screen.height / 2);
-				Vector3 screenPosition = Camera.main.ScreenToViewportPoint(point);
-				ARPoint arPoint = new ARPoint{x = screenPosition.x, y = screenPosition.y};
+				Vector3 viewportPosition = Camera.main.ScreenToViewportPoint(point);
+				ARPoint arPoint = new ARPoint{x = viewportPosition.x, y = viewportPosition.y};
 
 				// Existing planes are tried before horizontal planes. The first type that hits
 				// wins.
