@@ -50,7 +50,7 @@ namespace Example
             return player;
         }
 
-        /// <summary>Plays one action line; see DESIGN for the actions.</summary>
+        /// <summary>Plays one action line; README lists the actions.</summary>
         public void Do(string action)
         {
             Print("> " + action);

@@ -4,7 +4,7 @@ using static Tests.Play;
 
 namespace Tests
 {
-    /// <summary>One test per job of shared/DESIGN.md, played through example/'s scenes.</summary>
+    /// <summary>One test for each thing the scenes do for the player and the host app, played through example/'s scenes.</summary>
     public class JobTests
     {
         const string SafeWon = "{\"sceneType\":\"safe\",\"success\":true,\"outcome\":1}";

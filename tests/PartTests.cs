@@ -5,7 +5,7 @@ using static Tests.Play;
 
 namespace Tests
 {
-    /// <summary>Job 15: the other scene parts do what their code says when their trigger comes.</summary>
+    /// <summary>The other scene parts do what their code says when their trigger comes.</summary>
     public class PartTests
     {
         [Fact]

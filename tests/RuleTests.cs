@@ -10,7 +10,7 @@ using static Tests.Play;
 
 namespace Tests
 {
-    /// <summary>The rules the jobs rest on: the lock, the alarm, lives, the result message, the messenger, timings.</summary>
+    /// <summary>The rules the scenes rest on: the lock, the alarm, lives, the result message, the messenger, timings.</summary>
     public class RuleTests
     {
         // ---- LockController ----
